@@ -88,7 +88,7 @@ namespace CSGroupBoxControl
 		/// <summary>
 		/// Gets or sets the height of the caption. Default is 25.
 		/// </summary>
-		public int CaptionHeight{get {return _CaptionHeight;} set{_CaptionHeight = value;}}
+		public int CaptionHeight{get {return _CaptionHeight;} set{_CaptionHeight = value; this.DockPadding.Top = value;}}
 
 		private int _CaptionCurveRadius = 7;	// Radius of the upper curve
 		/// <summary>
@@ -112,7 +112,7 @@ namespace CSGroupBoxControl
 		/// <summary>
 		/// Gets or sets the caption color.
 		/// </summary>
-		public Color CaptionColor{get {return _CaptionColor;} set {_CaptionColor = value;}}
+		public Color CaptionColor{get {return _CaptionTextColor;} set {_CaptionTextColor = value;}}
 
 		private Color _CaptionColor = Color.FromArgb(198, 210, 248);		// Caption color
 		/// <summary>
@@ -180,12 +180,12 @@ namespace CSGroupBoxControl
 		/// <summary>
 		/// Gets or sets the collapse image. This can be a 9x9 bitmap.
 		/// </summary>
-		public Bitmap CollapsedImage{get {return new Bitmap(typeof(CSGroupBox), "collapse_h.bmp");} set {_CollapsedImage = value;}}
+		public Bitmap CollapsedImage{get {return _CollapsedImage;} set {_CollapsedImage = value;}}
 		private Bitmap _ExpandedImage = new Bitmap(typeof(CSGroupBox), "expand_h.bmp");
 		/// <summary>
 		/// Gets or sets the expand image. This can be a 9x9 bitmap.
 		/// </summary>
-		public Bitmap ExpandedImage{get {return new Bitmap(typeof(CSGroupBox), "expand_h.bmp");} set {_ExpandedImage = value;}}
+		public Bitmap ExpandedImage{get {return _ExpandedImage;} set {_ExpandedImage = value;}}
 
 		private bool allowExpandingCollapse = true;
 		/// <summary>
@@ -356,7 +356,7 @@ namespace CSGroupBoxControl
 			if(this._Expanded == true)
 			{
 				// If YES, then it draws the collapse chevron
-				Point p = new Point(this.Width - this._ImageOffsetY - (this._ExpandedImage.Width), (this._CaptionHeight - this._ExpandedImage.Height) / 2);
+				Point p = new Point(this.Width - this._ImageOffsetY - (this._CollapsedImage.Width), (this._CaptionHeight - this._CollapsedImage.Height) / 2);
 				// Magenta pixels in the bitmap become transparent, so the caption gradient shows
 				// around the chevron.
 				_CollapsedImage.MakeTransparent(Color.FromArgb(255, 0, 255));
@@ -365,7 +365,7 @@ namespace CSGroupBoxControl
 			else
 			{
 				// If NO, then it draws the expand chevron
-				Point p = new Point(this.Width - this._ImageOffsetY - (this._CollapsedImage.Width), (this._CaptionHeight - this._CollapsedImage.Height) / 2);
+				Point p = new Point(this.Width - this._ImageOffsetY - (this._ExpandedImage.Width), (this._CaptionHeight - this._ExpandedImage.Height) / 2);
 				_ExpandedImage.MakeTransparent(Color.FromArgb(255, 0, 255));
 				g.DrawImage(_ExpandedImage, p);
 			}

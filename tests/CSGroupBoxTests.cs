@@ -175,6 +175,34 @@ namespace CSGroupBoxControl.Tests
 		}
 
 		[Fact]
+		public void AppearancePropertiesTakeEffect()
+		{
+			using(Form form = new Form())
+			{
+				CSGroupBox box = Show(form);
+				box.CaptionColor = Color.Red;
+				Bitmap custom = new Bitmap(15, 15);
+				using(Graphics g = Graphics.FromImage(custom))
+					g.Clear(Color.Blue);
+				box.CollapsedImage = custom;
+
+				Bitmap picture = Paint(box);
+				Assert.True(Contains(picture, new Rectangle(0, 0, box.Width / 2, box.CaptionHeight), Color.Red));
+				// Drawn ImageOffset from the right edge and centred in the caption.
+				Rectangle chevron = new Rectangle(box.Width - box.ImageOffset - 15, (box.CaptionHeight - 15) / 2, 15, 15);
+				Assert.Equal(Color.Blue.ToArgb(), picture.GetPixel(chevron.Left, chevron.Top).ToArgb());
+				Assert.Equal(Color.Blue.ToArgb(), picture.GetPixel(chevron.Right - 1, chevron.Bottom - 1).ToArgb());
+				Assert.False(Contains(picture, new Rectangle(chevron.Right, 0, 1, box.CaptionHeight), Color.Blue));
+
+				TextBox text = new TextBox();
+				text.Dock = DockStyle.Top;
+				box.Controls.Add(text);
+				box.CaptionHeight = 40;
+				Assert.Equal(40, text.Top);
+			}
+		}
+
+		[Fact]
 		public void DesignerHostSitesTheBoxAsAParent()
 		{
 			using(DesignSurface surface = new DesignSurface(typeof(Form)))
