@@ -379,6 +379,7 @@ namespace CSGroupBoxControl
 		/// </summary>
 		protected override void OnMouseLeave(System.EventArgs e)
 		{
+			base.OnMouseLeave(e);
 			// Set mouse cursor back to default arrow
 			Cursor.Current = Cursors.Default;
 			// Unlight caption text
@@ -396,6 +397,7 @@ namespace CSGroupBoxControl
 		/// </summary>
 		protected override void OnMouseMove(System.Windows.Forms.MouseEventArgs e)
 		{
+			base.OnMouseMove(e);
 			// Check if cursor is hovering over the caption
 			if(e.Y <= _CaptionHeight)
 			{
@@ -423,6 +425,7 @@ namespace CSGroupBoxControl
 		/// </summary>
 		protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
 		{
+			base.OnMouseDown(e);
 			// Check if the left mouse button was clicked
 			if(e.Button != MouseButtons.Left)
 				return;
@@ -442,8 +445,9 @@ namespace CSGroupBoxControl
 			// If currently expanded
 			if(this._Expanded == true)
 			{
-				// So collapse
-				this.SuspendLayout();
+				// So collapse, suspending the layout once even when clicked again while collapsing
+				if(this._GroupState != GroupState.Collapsing)
+					this.SuspendLayout();
 				// Check if timer is on
 				if(this.tmrTick.Enabled == false)
 				{

@@ -95,9 +95,13 @@ namespace CSGroupBoxControl.Tests
 			using(Form form = new Form())
 			{
 				CSGroupBox box = Show(form);
+				TextBox text = new TextBox();
+				text.Dock = DockStyle.Top;
+				box.Controls.Add(text);
 				int heights = 0;
 				box.Resize += delegate { heights++; };
 
+				Click(box, MouseButtons.Left, 10);
 				Click(box, MouseButtons.Left, 10);
 				Assert.True(Pump(() => !box.IsExpanded, 5000));
 				Assert.Equal(box.CaptionHeight, box.Height);
@@ -106,6 +110,9 @@ namespace CSGroupBoxControl.Tests
 				Click(box, MouseButtons.Left, 10);
 				Assert.True(Pump(() => box.IsExpanded, 5000));
 				Assert.Equal(150, box.Height);
+				// A second click while collapsing leaves the docked children laid out.
+				box.Width = 300;
+				Assert.Equal(300, text.Width);
 			}
 		}
 
@@ -115,6 +122,8 @@ namespace CSGroupBoxControl.Tests
 			using(Form form = new Form())
 			{
 				CSGroupBox box = Show(form);
+				int downs = 0;
+				box.MouseDown += delegate { downs++; };
 				Click(box, MouseButtons.Right, 10);
 				Click(box, MouseButtons.Left, box.CaptionHeight + 1);
 				box.AllowExpandingCollapse = false;
@@ -123,6 +132,7 @@ namespace CSGroupBoxControl.Tests
 				Pump(() => false, 500);
 				Assert.True(box.IsExpanded);
 				Assert.Equal(150, box.Height);
+				Assert.Equal(3, downs);
 			}
 		}
 
@@ -133,6 +143,9 @@ namespace CSGroupBoxControl.Tests
 			{
 				CSGroupBox box = Show(form);
 				Rectangle caption = new Rectangle(0, 0, box.Width, box.CaptionHeight);
+				int moves = 0, leaves = 0;
+				box.MouseMove += delegate { moves++; };
+				box.MouseLeave += delegate { leaves++; };
 
 				Move(box, 10);
 				Bitmap hovered = Paint(box);
@@ -147,6 +160,8 @@ namespace CSGroupBoxControl.Tests
 				Move(box, 10);
 				Send(box, "OnMouseLeave", EventArgs.Empty);
 				Assert.False(Contains(Paint(box), caption, box.CaptionTextHighlightColor));
+				Assert.Equal(3, moves);
+				Assert.Equal(1, leaves);
 			}
 		}
 
