@@ -311,9 +311,12 @@ namespace CSGroupBoxControl
 					// Draw the Pane
 					e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 					e.Graphics.FillRectangle(paneFill, rect);
-					e.Graphics.DrawLine(new Pen(_PaneOutlineColor), 1, _CaptionHeight, 1, this.Height);
-					e.Graphics.DrawLine(new Pen(_PaneOutlineColor), this.Width-1, _CaptionHeight, this.Width-1, this.Height);
-					e.Graphics.DrawLine(new Pen(_PaneOutlineColor), 0, this.Height-1, this.Width-1, this.Height-1);
+					Pen outline = new Pen(_PaneOutlineColor);
+					e.Graphics.DrawLine(outline, 1, _CaptionHeight, 1, this.Height);
+					e.Graphics.DrawLine(outline, this.Width-1, _CaptionHeight, this.Width-1, this.Height);
+					e.Graphics.DrawLine(outline, 0, this.Height-1, this.Width-1, this.Height-1);
+					outline.Dispose();
+					paneFill.Dispose();
 				}
 
 				// Draw the chevron image
@@ -346,6 +349,8 @@ namespace CSGroupBoxControl
 
 			// Fill the pane
 			g.FillPath(linear, rec);
+			linear.Dispose();
+			rec.Dispose();
 
 			// Draw caption text
 			DrawCaptionText(g, new RectangleF(this._ImageOffsetY, 7, this.Width - _ImageOffsetY, this._CaptionHeight), captioncolor);
@@ -486,7 +491,10 @@ namespace CSGroupBoxControl
 			// Create rectangle area of the text on the caption
 			RectangleF textRect = new RectangleF(rect.Left, rect.Top, size.Width, rect.Height);
 
-			g.DrawString(_CaptionText, _CaptionFont, new SolidBrush(captioncolor), (RectangleF)textRect, format);
+			SolidBrush brush = new SolidBrush(captioncolor);
+			g.DrawString(_CaptionText, _CaptionFont, brush, (RectangleF)textRect, format);
+			brush.Dispose();
+			format.Dispose();
 			return textRect;
 		}
 
