@@ -450,7 +450,7 @@ namespace CSGroupBoxControl
 			// If currently expanded
 			if(this._Expanded == true)
 			{
-				// So collapse, suspending the layout once even when clicked again while collapsing
+				// So collapse
 				if(this._GroupState != GroupState.Collapsing)
 					this.SuspendLayout();
 				// Check if timer is on
