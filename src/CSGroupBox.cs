@@ -77,12 +77,12 @@ namespace CSGroupBoxControl
 		/// </summary>
 		private int _Height;
 
-		private int _ImageOffsetY = 10;
+		private int _ImageOffset = 10;
 		/// <summary>
 		/// Gets or sets the offset of the image from the right bound of the CSGroupBox.
 		/// Default is 10.
 		/// </summary>
-		public int ImageOffset{get {return _ImageOffsetY;} set {_ImageOffsetY = value;}}
+		public int ImageOffset{get {return _ImageOffset;} set {_ImageOffset = value;}}
 
 		private int _CaptionHeight = 25;		// Caption Height
 		/// <summary>
@@ -353,7 +353,7 @@ namespace CSGroupBoxControl
 			rec.Dispose();
 
 			// Draw caption text
-			DrawCaptionText(g, new RectangleF(this._ImageOffsetY, 7, this.Width - _ImageOffsetY, this._CaptionHeight), captioncolor);
+			DrawCaptionText(g, new RectangleF(this._ImageOffset, 7, this.Width - _ImageOffset, this._CaptionHeight), captioncolor);
 		}
 
 		private void DrawChevronImage (Graphics g)
@@ -361,7 +361,7 @@ namespace CSGroupBoxControl
 			if(this._Expanded == true)
 			{
 				// If YES, then it draws the collapse chevron
-				Point p = new Point(this.Width - this._ImageOffsetY - (this._CollapsedImage.Width), (this._CaptionHeight - this._CollapsedImage.Height) / 2);
+				Point p = new Point(this.Width - this._ImageOffset - (this._CollapsedImage.Width), (this._CaptionHeight - this._CollapsedImage.Height) / 2);
 				// Magenta pixels in the bitmap become transparent, so the caption gradient shows
 				// around the chevron.
 				_CollapsedImage.MakeTransparent(Color.FromArgb(255, 0, 255));
@@ -370,7 +370,7 @@ namespace CSGroupBoxControl
 			else
 			{
 				// If NO, then it draws the expand chevron
-				Point p = new Point(this.Width - this._ImageOffsetY - (this._ExpandedImage.Width), (this._CaptionHeight - this._ExpandedImage.Height) / 2);
+				Point p = new Point(this.Width - this._ImageOffset - (this._ExpandedImage.Width), (this._CaptionHeight - this._ExpandedImage.Height) / 2);
 				_ExpandedImage.MakeTransparent(Color.FromArgb(255, 0, 255));
 				g.DrawImage(_ExpandedImage, p);
 			}
