@@ -364,14 +364,14 @@ namespace CSGroupBoxControl
 				Point p = new Point(this.Width - this._ImageOffset - (this._CollapsedImage.Width), (this._CaptionHeight - this._CollapsedImage.Height) / 2);
 				// Magenta pixels in the bitmap become transparent, so the caption gradient shows
 				// around the chevron.
-				_CollapsedImage.MakeTransparent(Color.FromArgb(255, 0, 255));
+				_CollapsedImage.MakeTransparent(Color.Magenta);
 				g.DrawImage(_CollapsedImage, p);
 			}
 			else
 			{
 				// If NO, then it draws the expand chevron
 				Point p = new Point(this.Width - this._ImageOffset - (this._ExpandedImage.Width), (this._CaptionHeight - this._ExpandedImage.Height) / 2);
-				_ExpandedImage.MakeTransparent(Color.FromArgb(255, 0, 255));
+				_ExpandedImage.MakeTransparent(Color.Magenta);
 				g.DrawImage(_ExpandedImage, p);
 			}
 		}
@@ -492,7 +492,7 @@ namespace CSGroupBoxControl
 			RectangleF textRect = new RectangleF(rect.Left, rect.Top, size.Width, rect.Height);
 
 			SolidBrush brush = new SolidBrush(captioncolor);
-			g.DrawString(_CaptionText, _CaptionFont, brush, (RectangleF)textRect, format);
+			g.DrawString(_CaptionText, _CaptionFont, brush, textRect, format);
 			brush.Dispose();
 			format.Dispose();
 			return textRect;

@@ -82,7 +82,7 @@ namespace CSGroupBoxControl.Tests
 				for(int y = 0; y < image.Height; y++)
 				{
 					Color color = image.GetPixel(x, y);
-					if(color.ToArgb() != Color.FromArgb(255, 0, 255).ToArgb() && picture.GetPixel(at.X + x, at.Y + y).ToArgb() != color.ToArgb())
+					if(color.ToArgb() != Color.Magenta.ToArgb() && picture.GetPixel(at.X + x, at.Y + y).ToArgb() != color.ToArgb())
 						return false;
 				}
 			return true;
